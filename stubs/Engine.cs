@@ -220,6 +220,7 @@ namespace UnityEngine
         {
             scene.Clear();
             pending.Clear();
+            Physics2D.touching.Clear();
             now = 0;
             frame = 0;
             Time.timeScale = 1f;

@@ -53,7 +53,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
+        internal static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
 
         static List<BoxCollider2D> Colliders() =>
             Engine.scene.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
