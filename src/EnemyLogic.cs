@@ -145,8 +145,8 @@ public class EnemyLogic : MonoBehaviour
     }
 
     private void HandleEnemyHit(){
-        // Stun pauses pathing for the stun time, then turns AIPath back on even if the enemy has
-        // gone back to StopState.
+        // Stun pauses pathing for the stun time, then turns AIPath back on only if the enemy is
+        // still in ChaseState.
         StartCoroutine(ToggleMov(collisionSystem.EntityStunDuration));//stun for duration of stun
     }
 
@@ -164,6 +164,6 @@ public class EnemyLogic : MonoBehaviour
     private IEnumerator ToggleMov(float duration){
         setChasePlayer(false);
         yield return new WaitForSeconds(duration);
-        setChasePlayer(true);
+        setChasePlayer(currentState is ChaseState);
     }
 }

@@ -17,6 +17,7 @@ public class InterfaceControls : MonoBehaviour
         PlayerObject = GameObject.FindGameObjectWithTag("Player");
     }
     void OnEnable() {
+        interfaceInputSystem.Enable();
         interfaceInputSystem.UI.Menu.performed += ToggleMenu;
         if(PlayerObject != null) {
             PlayerObject.GetComponent<PlayerControls>().PlayerIsDead += HandlePlayerObjectDeath;
@@ -26,6 +27,7 @@ public class InterfaceControls : MonoBehaviour
     }
     void OnDisable() {
         interfaceInputSystem.UI.Menu.performed -= ToggleMenu;
+        interfaceInputSystem.Disable();
         if (PlayerObject != null) {
             PlayerObject.GetComponent<PlayerControls>().PlayerIsDead -= HandlePlayerObjectDeath;
         }

@@ -38,6 +38,7 @@ public class PlayerControls : MonoBehaviour{
     }
     // subscribe
     private void OnEnable() {
+        playerInputSystem.Enable();
         playerInputSystem.Player.Attack.performed += player_attack_component.performAttack;
 
         collisionSystem.EntityWasHit += HandlePlayerHit;

@@ -203,6 +203,12 @@ public class GameTests
         Assert.True(Enemy.transform.position.y < y);
         Engine.Run(0.4f);
         Assert.True(EnemyPath.enabled);
+        // Hit again, and the player leaves its sight during the stun: it stays stopped afterwards.
+        Scene.Hold("space", 0.4f);
+        Assert.Equal(3, EnemyHealth.getHealth());
+        Player.transform.position = new Vector3(0, 9, 0);
+        Engine.Run(0.7f);
+        Assert.False(EnemyPath.enabled);
     }
 
     [Fact]
