@@ -104,10 +104,10 @@ public class EnemyLogic : MonoBehaviour
     }
 
     public void ChasePlayer(){
-        Vector2 PlHorisVector = GetVectorToPlayer();
-        Vector2 playerDir = PlHorisVector.normalized;
+        Vector2 vectorToPlayer = GetVectorToPlayer();
+        Vector2 playerDir = vectorToPlayer.normalized;
         
-        Debug.Log("Distance " + PlHorisVector.sqrMagnitude.ToString());
+        Debug.Log("Distance " + vectorToPlayer.sqrMagnitude.ToString());
 
         EnemyAnimator.SetFloat("Horizontal", playerDir.x);
         EnemyAnimator.SetFloat("Vertical", playerDir.y);
@@ -117,7 +117,7 @@ public class EnemyLogic : MonoBehaviour
 
         // Squared distance 25 is 5 units. The Last* values are set so the idle animation keeps
         // facing the player.
-        if(PlHorisVector.sqrMagnitude >= 25 || playerObject == null){
+        if(vectorToPlayer.sqrMagnitude >= 25 || playerObject == null){
             EnemyAnimator.SetFloat("LastHorizontal", playerDir.x);
             EnemyAnimator.SetFloat("LastVertical", playerDir.y);
             ChangeState(new StopState());
