@@ -128,8 +128,8 @@ public class EnemyLogic : MonoBehaviour
     }
 
 
-    public void setChasePlayer(bool setter){
-        pathfinderAI.enabled = setter;
+    public void setChasePlayer(bool chase){
+        pathfinderAI.enabled = chase;
     }
 
 
