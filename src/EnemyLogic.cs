@@ -141,7 +141,7 @@ public class EnemyLogic : MonoBehaviour
             Vector3 dirVec = playerObject.transform.position - transform.position;
             return new Vector2(dirVec.x, dirVec.y);
         }
-        return new Vector2(0, 0);
+        return Vector2.zero;
     }
 
     private void HandleEnemyHit(){
