@@ -33,7 +33,7 @@ public class GameTests
 
     public GameTests() => Scene.Build();
 
-    // The player (J1-J7)
+    // The player
 
     [Fact]
     public void HoldingDMovesThreeUnitsAndTheFacingStays()
@@ -154,7 +154,7 @@ public class GameTests
         Assert.Equal(0, PlayerHealth.getHealth());
     }
 
-    // The enemy, the trap and the interface (J8-J12)
+    // The enemy, the trap and the interface
 
     [Fact]
     public void EnemyChasesThePlayerOnceItSeesItWithinRange()
